@@ -1,0 +1,31 @@
+using UnityEngine;
+using System.Collections;
+
+public class BossController : MonoBehaviour {
+
+	public GameObject[] bosses;
+	public AudioClip bossMusicFX;
+	private GameObject spawnPos;
+
+	// Use this for initialization
+	void Start () {
+		// Requires a scene object named "Instantiate"; bosses spawn at its position and rotation.
+		spawnPos = GameObject.Find("Instantiate");
+	}
+
+	public void SpawnBoss(){
+		StartCoroutine("Spawning");
+	}
+
+	IEnumerator Spawning(){
+		// The boss appears five seconds after SpawnBoss is called.
+		yield return new WaitForSeconds (5);
+		int r = Random.Range(0,bosses.Length );
+		Instantiate(bosses[r],spawnPos.transform.position,spawnPos.transform.rotation);
+		var audioSource = gameObject.AddComponent<AudioSource>() as AudioSource;
+	    audioSource.clip = bossMusicFX ;
+	    audioSource.Play();
+		// Every spawn adds a new AudioSource, which is removed when the clip finishes.
+		Destroy (audioSource,bossMusicFX .length );
+	}
+}

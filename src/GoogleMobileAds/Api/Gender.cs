@@ -1,0 +1,17 @@
+namespace GoogleMobileAds.Api
+{
+    /// <summary>
+    /// The gender to be used in ad requests.
+    /// </summary>
+    public enum Gender
+    {
+        /// <summary>
+        /// Unknown is first, so it is the enum's default value.
+        /// </summary>
+        Unknown,
+
+        Male,
+
+        Female
+    }
+}
