@@ -6,6 +6,12 @@ public class BossController : MonoBehaviour {
 	public GameObject[] bosses;
 	public AudioClip bossMusicFX;
 	private GameObject spawnPos;
+	private GameObject spawnedBoss;
+
+	// The boss that Spawning instantiated; null once it is destroyed.
+	public GameObject GetSpawnedBoss {
+		get { return spawnedBoss; }
+	}
 
 	// Use this for initialization
 	void Start () {
@@ -21,7 +27,7 @@ public class BossController : MonoBehaviour {
 		// The boss appears five seconds after SpawnBoss is called.
 		yield return new WaitForSeconds (5);
 		int r = Random.Range(0,bosses.Length );
-		Instantiate(bosses[r],spawnPos.transform.position,spawnPos.transform.rotation);
+		spawnedBoss = (GameObject)Instantiate(bosses[r],spawnPos.transform.position,spawnPos.transform.rotation);
 		var audioSource = gameObject.AddComponent<AudioSource>() as AudioSource;
 	    audioSource.clip = bossMusicFX ;
 	    audioSource.Play();

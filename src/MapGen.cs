@@ -1,13 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-public enum MapType{
-	SEA,
-	NORMAL,
-	NORMAL_SEA,
-	SEA_NORMAL
-}
-
 public class MapGen : MonoBehaviour {
 
 	public int MapSize;                       // Size of map

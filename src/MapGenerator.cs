@@ -10,7 +10,7 @@ public class MapGenerator : MonoBehaviour
 {
     public GameObject enemyManager;
     private EnemySpawner[] enemySpawners;
-    public BossSpawner bossSpawner;
+    public BossController bossSpawner;
     public int MapSize;
     public GameObject player;
     public MapClass[] MapClasses;

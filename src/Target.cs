@@ -426,7 +426,7 @@ public class Target : MonoBehaviour
             if (col.CompareTag("Bullet"))
             {
                 Bullet bullet = col.GetComponent<Bullet>();
-                if (bullet.bulletType == Bullet.Type.Player)
+                if (bullet.bulletType == Bullet.BulletType.Player)
                 {
                     // The damage step is skipped once health is already at or below zero. The kill
                     // check below still runs, so a target at zero health dies on its next bullet.

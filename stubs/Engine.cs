@@ -83,6 +83,9 @@ namespace UnityEngine
             if (pendingScene != null) LoadScene(pendingScene);
         }
 
+        /// <summary>The objects of the loaded scene, active or not.</summary>
+        public static List<GameObject> Scene() { return objects.FindAll(InScene); }
+
         static bool InScene(GameObject g)
         {
             Transform t = g.transform;
@@ -242,7 +245,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    if (a.gameObject == b.gameObject) continue;
+                    if (a.gameObject == b.gameObject || a.Radius <= 0 || b.Radius <= 0) continue;
                     if (Vector3.Distance(a.transform.position, b.transform.position) > a.Radius + b.Radius) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;
@@ -252,12 +255,33 @@ namespace UnityEngine
             touching = now;
         }
 
+        /// <summary>As Unity's serializer does: public arrays, lists, strings and [Serializable]
+        /// objects of a new component are never null.</summary>
+        internal static void Serialize(object o, int depth = 0)
+        {
+            if (depth > 7 || o.GetType().Assembly == typeof(Engine).Assembly) return;
+            foreach (FieldInfo f in o.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                Type t = f.FieldType;
+                if (f.GetValue(o) != null) continue;
+                if (t == typeof(string)) f.SetValue(o, "");
+                else if (t.IsArray) f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(t));
+                else if (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly)
+                {
+                    object n = Activator.CreateInstance(t);
+                    Serialize(n, depth + 1);
+                    f.SetValue(o, n);
+                }
+            }
+        }
+
         // ---- Instantiate
         internal static GameObject Clone(GameObject original, Vector3 position, Quaternion rotation)
         {
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject copy = CopyTree(original, null, map);
-            foreach (var pair in map)
+            foreach (var pair in new List<KeyValuePair<object, object>>(map))
                 if (pair.Key is Component from) CopyFields(from, (Component)pair.Value, map);
             copy.transform.position = position;
             copy.transform.rotation = rotation;

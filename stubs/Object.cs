@@ -43,6 +43,7 @@ namespace UnityEngine
         internal bool active = true, prefab;
         public string tag = "Untagged";
         public Transform transform { get; }
+        public GameObject gameObject { get { return this; } }
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name)
@@ -72,6 +73,7 @@ namespace UnityEngine
         {
             T c = (T)Activator.CreateInstance(typeof(T));
             c.gameObject = this;
+            Engine.Serialize(c);
             components.Add(c);
             Engine.AwakeTree(this);
             return c;

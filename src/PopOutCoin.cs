@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// The pop-out text of a coin pickup.
+/// </summary>
+public class PopOutCoin : PopOutScore {
+}
