@@ -259,6 +259,10 @@ public class GameOverDialog : MonoBehaviour
                 textTweenName = "tweenOnUpdateCallBackTextTotalCoins";
                 textCallBack = "completeTextTotalCoins";
                 break;
+            case "TextPlayerCoins":
+                textTweenName = "tweenOnUpdateCallBackTextPlayerCoins";
+                textCallBack = "completeTextPlayerCoins";
+                break;
         }
         iTween.ValueTo(gameObject, iTween.Hash("from", amountFrom, "to", amountTo, "time", tweenTime, "onupdatetarget", gameObject, "onupdate", textTweenName, "ignoreTimeScale", true, "onComplete", textCallBack, "easetype", iTween.EaseType.linear));
 
@@ -333,8 +337,8 @@ public class GameOverDialog : MonoBehaviour
 
     void completeTextTotalCoins()
     {
-        // The chain ends here. "TextPlayerCoins" is not a switch case, so no update or complete
-        // callback names are set for this tween.
+        // The last link of the chain: the balance label runs from the saved coins to the new
+        // balance.
         tweenAmount(playerOriginalCoins, playerCoins, textPlayerCoins, scrollTime);
     }
 
