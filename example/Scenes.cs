@@ -391,7 +391,7 @@ public static class Scenes
         Go("MapLabel", g).AddComponent<TextMesh>();
         if (land)
         {
-            GameObject tower = Go("Tower", g, 12, 8, 50, "Obstacle");
+            GameObject tower = Go("Tower", g, 9, 8, 50, "Obstacle");
             Sphere(tower, 3f);
             GameObject coin = Go("Coin", g, 0, 10, 30);
             Sphere(coin, 1.5f);

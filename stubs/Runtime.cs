@@ -46,7 +46,7 @@ namespace UnityEngine
         public static void SetKey(KeyCode key, bool down)
         {
             if (down) held.Add(key);
-            else if (held.Remove(key)) released.Add(key);
+            else { held.Remove(key); released.Add(key); }
         }
         public static void SetAxis(string name, float value) { axes[name] = value; }
         public static void Reset() { held.Clear(); released.Clear(); axes.Clear(); touches = new Touch[0]; }
