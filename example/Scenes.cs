@@ -181,7 +181,7 @@ public static class Scenes
         GameObject minion = Enemy("Minion", 10f, 5, explosion, scorePop);
 
         // the player's rig
-        GameObject rig = Go("PlayerRig", null, 0, 10, 0);
+        GameObject rig = Go("PlayerRig", null, 0, 10, -5);
         rig.AddComponent<PlayerManager>().shipsSize = 1;
         PlayerMovement move = rig.AddComponent<PlayerMovement>();
         GameObject plane = Go("Plane01", rig, 0, 0, 5, "Player");
@@ -235,7 +235,7 @@ public static class Scenes
         Go("_Boss", rig, 0, 0, 80);
         Go("_Center", rig, 0, 0, 60);
 
-        GameObject cameraGo = Go("Main Camera", null, 0, 13, -12, "MainCamera");
+        GameObject cameraGo = Go("Main Camera", null, 0, 13, -17, "MainCamera");
         Camera camera = cameraGo.AddComponent<Camera>();
         cameraGo.AddComponent<CameraController>().player = rig;
 

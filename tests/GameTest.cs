@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -47,9 +48,54 @@ public abstract class GameTest : IDisposable
         return GameObject.Find(name).GetComponent<T>();
     }
 
+    protected static void Seconds(float s)
+    {
+        Frames((int)Math.Round(s * 60f));
+    }
+
     protected static string Text(string name)
     {
         return Find<UnityEngine.UI.Text>(name).text;
+    }
+
+    /// <summary>The scene's object of that name, active or not.</summary>
+    protected static GameObject Any(string name)
+    {
+        return Engine.Scene().Find(g => g.name == name);
+    }
+
+    protected static List<GameObject> All(string name)
+    {
+        return Engine.Scene().FindAll(g => g.name == name);
+    }
+
+    protected static GameObject Spawn(GameObject prefab, Vector3 position)
+    {
+        return (GameObject)UnityEngine.Object.Instantiate(prefab, position, Quaternion.identity);
+    }
+
+    protected static Transform Plane { get { return GameObject.Find("Plane01").transform; } }
+
+    /// <summary>Stops the enemy spawner and removes the enemies it made, for tests of other parts.</summary>
+    protected static void Calm()
+    {
+        Find<EnemySpawner>("_EnemyManager").enabled = false;
+        foreach (GameObject t in TargetsManager.targets) UnityEngine.Object.Destroy(t);
+        Frames(1);
+        TargetsManager.RemoveNullTargets();
+    }
+
+    /// <summary>Saves upgrade levels as the shop would, before a scene loads them.</summary>
+    protected static void Save(int armor = 1, int shield = 0, int weaponA = 1, int weaponB = 0, int weaponC = 0, int coins = 2000)
+    {
+        Load("MainMenu", 0);
+        PlayerManager.SetArmorLvl(armor);
+        PlayerManager.SetShieldLvl(shield);
+        PlayerManager.SetWeaponALvl(weaponA);
+        PlayerManager.SetWeaponBLvl(weaponB);
+        PlayerManager.SetWeaponCLvl(weaponC);
+        PlayerManager.SaveUpgrades();
+        PlayerManager.SaveTotalCoins(coins);
     }
 
     public void Dispose()

@@ -1,0 +1,208 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class FlightTests : GameTest
+{
+    PlayerMovement Move { get { return Find<PlayerMovement>("PlayerRig"); } }
+
+    [Fact]
+    public void PlaneFliesForwardAndFollowsTheReticle()
+    {
+        Load("Main");
+        Calm();
+        Transform rig = GameObject.Find("PlayerRig").transform;
+        float z = rig.position.z;
+        Input.SetAxis("Mouse X", 3f);
+        Seconds(2f);
+        Assert.InRange(rig.position.z - z, 38f, 42f);
+        Assert.InRange(Move.reticle3D.localPosition.x, 15f, 15.5f);
+        Assert.Equal(Move.playerClamp.maxX, Plane.localPosition.x, 0);
+
+        Move.DoBoost();
+        z = rig.position.z;
+        Seconds(2f);
+        Assert.InRange(rig.position.z - z, 70f, 80f);
+    }
+
+    [Fact]
+    public void TouchSteersOutsideTheButtonsAndInversionFlips()
+    {
+        Load("Main");
+        Calm();
+        Input.touches = new[] { new Touch { position = new Vector2(1200, 100), deltaPosition = new Vector2(50, 0) } };
+        Seconds(0.5f);
+        Assert.Equal(0f, Move.reticle3D.localPosition.x);
+
+        Find<Slider>("SliderSensitivity").value = 2f;
+        Input.touches = new[] { new Touch { position = new Vector2(200, 500), deltaPosition = new Vector2(1, 0) } };
+        Frames(3);
+        Assert.Equal(2f, Move.sensitivity.x);
+        Assert.Equal("2", Text("TextSensitivity"));
+        float x = Move.reticle3D.localPosition.x;
+        Assert.InRange(x, 0.1f, 1f);
+
+        Move.invertAxes.xAxis = true;
+        Frames(3);
+        Assert.True(Move.reticle3D.localPosition.x < x);
+    }
+
+    [Fact]
+    public void BankingStaysWithinItsLimitsAndLevelsOut()
+    {
+        Load("Main");
+        Calm();
+        Input.SetAxis("Horizontal", 1f);
+        Input.SetAxis("Mouse X", 2000f);
+        Seconds(1f);
+        float bank = Plane.rotation.eulerAngles.z;
+        Assert.InRange(bank, 330f, 350f);
+        Input.SetAxis("Horizontal", 0f);
+        Input.SetAxis("Mouse X", 0f);
+        Seconds(3f);
+        bank = Plane.rotation.eulerAngles.z;
+        Assert.True(bank < 1f || bank > 359f);
+    }
+
+    [Fact]
+    public void CameraLaserReticleAndMoversFollowTheRun()
+    {
+        Load("Main");
+        Calm();
+        Seconds(1f);
+        Transform camera = GameObject.Find("Main Camera").transform;
+        Assert.Equal(GameObject.Find("PlayerRig").transform.position.z - 12f, camera.position.z, 3);
+        LineRenderer laser = Find<LineRenderer>("PlayerRig");
+        Assert.Equal(Plane.position, laser.positions[0]);
+        Assert.Equal(Move.reticle3D.position, laser.positions[1]);
+        Vector3 corner = Camera.main.ViewportToWorldPoint(new Vector3(1f, 1f, 10f));
+        Assert.InRange(Vector3.Distance(corner, GameObject.Find("_CoinTarget").transform.position), 0f, 0.5f);
+
+        GameObject drone = Spawn(Find<EnemySpawner>("_EnemyManager").enemies[0], Move.reticle3D.position + Vector3.forward * 30f);
+        TargetsManager.AddTarget(drone);
+        float droneZ = drone.transform.position.z;
+        Seconds(1f);
+        Assert.Equal(new Color(1, 0, 0, 0.6f), Find<MeshRenderer>("Reticle3D").material.color);
+        Assert.InRange(drone.transform.position.z - droneZ, 2.9f, 3.1f);
+        Find<Weapon>("WeaponA").FireDown();
+        Seconds(0.5f);
+        Transform sprite = GameObject.Find("Bullet(Clone)").transform.Find("BulletSprite");
+        Assert.InRange(Vector3.Dot(sprite.forward, (sprite.position - camera.position).normalized), 0.999f, 1.001f);
+
+        GameObject blast = Spawn(Find<Player>("Plane01").explosion.explosion[0], Vector3.zero);
+        Seconds(0.2f);
+        Assert.InRange(blast.transform.localScale.x, 1.3f, 1.45f);
+    }
+
+    [Fact]
+    public void TrackLaysPiecesAheadAndDestroysPassedOnes()
+    {
+        Engine.LoadScene("Main");
+        Move.forwardSpeed = 60f;
+        PlayerManager.SetInvincibility(true);
+        Frames(1);
+        for (int i = 0; i < 5; i++) Assert.NotNull(GameObject.Find(i.ToString()));
+        Assert.Equal("0", GameObject.Find("0").transform.Find("MapLabel").GetComponent<TextMesh>().text);
+        MapGenerator map = Find<MapGenerator>("_MapGenerator");
+        Assert.Equal(map.GetMapClass.allowEnemies, Find<EnemySpawner>("_EnemyManager").enabled);
+        Assert.Same(map.GetMapClass.playerClamp, Move.playerClamp);
+        Seconds(8f);
+        Assert.Null(GameObject.Find("0"));
+        Assert.Null(GameObject.Find("3"));
+        Assert.NotNull(GameObject.Find("7"));
+        Assert.Equal(700f, GameObject.Find("7").transform.position.z);
+    }
+
+    static GameObject Marked(string mark)
+    {
+        GameObject g = Engine.Prefab(new GameObject(mark + "Piece"));
+        new GameObject("MapLabel").transform.SetParent(g.transform);
+        g.transform.Find("MapLabel").gameObject.AddComponent<TextMesh>();
+        new GameObject(mark).transform.SetParent(g.transform);
+        return g;
+    }
+
+    [Fact]
+    public void StretchesFollowTheirThemeBoundariesWithSingleSpawnSeasOnce()
+    {
+        Engine.LoadScene("Main");
+        Move.forwardSpeed = 60f;
+        PlayerManager.SetInvincibility(true);
+        MapGenerator map = Find<MapGenerator>("_MapGenerator");
+        map.MapClasses = new[] { new MapClass {
+            MapCountNormal = 5, MapCountSea = 3, MapSeaYOffset = -2f, playerClamp = Move.playerClamp,
+            MapNormal = new[] { Marked("N") }, MapNormalToSea = new[] { Marked("NS") }, MapSeaToNormal = new[] { Marked("SN") },
+            MapSeas = new[] { new MapSea { map = Marked("Once"), singleSpawn = true }, new MapSea { map = Marked("S") } } } };
+        Dictionary<int, string> kinds = new Dictionary<int, string>();
+        for (int f = 0; f < 660; f++)
+        {
+            Frames(1);
+            for (int i = 0; i < 16; i++)
+            {
+                GameObject piece = GameObject.Find(i.ToString());
+                if (piece == null || kinds.ContainsKey(i)) continue;
+                foreach (string mark in new[] { "N", "NS", "SN", "Once", "S" })
+                    if (piece.transform.Find(mark) != null) kinds[i] = mark + (piece.transform.position.y == -2f ? "-" : "");
+            }
+        }
+        Assert.Equal("SN- N N N N N NS-", string.Join(" ", new[] { 0, 1, 2, 3, 4, 5, 6 }.Select(i => kinds[i])));
+        List<string> seas = new List<string> { kinds[7], kinds[8], kinds[9] };
+        Assert.Single(seas, "Once-");
+        Assert.Equal(2, seas.FindAll(k => k == "S-").Count);
+        Assert.Equal("SN-", kinds[10]);
+    }
+
+    [Fact]
+    public void LivingBossKeepsTheTrackOnBossClasses()
+    {
+        Engine.LoadScene("Main");
+        Move.forwardSpeed = 60f;
+        PlayerManager.SetInvincibility(true);
+        Frames(1);
+        BossController bosses = Find<BossController>("_BossController");
+        bosses.SpawnBoss();
+        Seconds(5.1f);
+        Assert.NotNull(bosses.GetSpawnedBoss);
+        MapGenerator map = Find<MapGenerator>("_MapGenerator");
+        HashSet<MapClass> seen = new HashSet<MapClass>();
+        Seconds(12f);
+        for (int f = 0; f < 900; f++)
+        {
+            Frames(1);
+            seen.Add(map.GetMapClass);
+        }
+        Assert.NotNull(bosses.GetSpawnedBoss);
+        Assert.All(seen, c => Assert.True(c.allowBoss));
+    }
+
+    [Fact]
+    public void SimpleGeneratorLaysNormalThenSeaPieces()
+    {
+        GameObject player = null;
+        Engine.RegisterScene("MapGen", () =>
+        {
+            player = new GameObject("Player");
+            MapGen gen = new GameObject("MapGen").AddComponent<MapGen>();
+            gen.player = player;
+            gen.MapSize = 10; gen.InitialMaps = 3; gen.MapsSpawnCount = 2; gen.MapsSpawnTrigger = 1;
+            gen.totalMapCount = 4; gen.totalSeaCount = 2;
+            gen.MapPrefab = new[] { Marked("N") }; gen.MapSeas = new[] { Marked("S") };
+            gen.MapNormalToSea = Marked("NS"); gen.MapSeaToNormal = Marked("SN");
+        });
+        Load("MapGen");
+        for (int z = 0; z < 60; z++)
+        {
+            player.transform.position = new Vector3(0, 0, z);
+            Frames(1);
+        }
+        List<string> laid = new List<string>();
+        for (int i = 0; i < 7; i++)
+        {
+            TextMesh label = Engine.Scene().Find(g => g.name == "MapLabel" && g.GetComponent<TextMesh>().text == i.ToString()).GetComponent<TextMesh>();
+            laid.Add(label.transform.parent.name.Replace("Piece(Clone)", "") + "@" + label.transform.parent.position.z);
+        }
+        Assert.Equal("N@0 N@10 N@20 N@30 NS@40 S@50 SN@60", string.Join(" ", laid));
+    }
+}
