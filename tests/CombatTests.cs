@@ -224,15 +224,17 @@ public class CombatTests : GameTest
     [Fact]
     public void EachPickupAppliesItsEffectAndFliesToTheHud()
     {
-        Load("Main");
+        Engine.LoadScene("Main");
+        Find<PlayerMovement>("PlayerRig").forwardSpeed = 0f;
         Calm();
         PickupManager manager = Find<PickupManager>("_PickupManager");
+        manager.chance = Chance.Zero;
         PlayerManager.DecreaseHealth(50f);
         GameObject drone = Spawn(Drone, Plane.position + Vector3.forward * 60f);
         TargetsManager.AddTarget(drone);
         foreach (GameObject prefab in manager.pickups)
         {
-            Spawn(prefab, Plane.position + Vector3.forward * 4f);
+            Spawn(prefab, Plane.position + Vector3.forward);
             Frames(20);
         }
         Assert.Equal(1000f, PlayerManager.GetHealth());

@@ -79,6 +79,7 @@ public abstract class GameTest : IDisposable
     /// <summary>Stops the enemy spawner and removes the enemies it made, for tests of other parts.</summary>
     protected static void Calm()
     {
+        Frames(1);
         Find<EnemySpawner>("_EnemyManager").enabled = false;
         foreach (GameObject t in TargetsManager.targets) UnityEngine.Object.Destroy(t);
         Frames(1);
