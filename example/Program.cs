@@ -88,7 +88,7 @@ public static class Program
             if (!go.activeInHierarchy) continue;
             if (go.GetComponent<Text>() is Text t && t.enabled) s += "\n  " + go.name + ": " + t.text.Replace("\n", " ");
             if (go.GetComponent<Slider>() is Slider sl) s += "\n  " + go.name + ": " + sl.value.ToString("0.##", Inv) + "/" + sl.maxValue.ToString("0.##", Inv);
-            if (go.GetComponent<Image>() is Image im && go.GetComponent<Button>() == null) s += "\n  " + go.name + ": fill " + im.fillAmount.ToString("0.##", Inv);
+            if (go.GetComponent<Image>() is Image im && im.enabled) s += "\n  " + go.name + ": fill " + im.fillAmount.ToString("0.##", Inv);
         }
         return s;
     }
