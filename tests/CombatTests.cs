@@ -57,7 +57,7 @@ public class CombatTests : GameTest
         Calm();
         Transform camera = Camera.main.transform, reticle = GameObject.Find("Reticle3D").transform;
         Vector3 aim = camera.position + (reticle.position - camera.position).normalized * 50f;
-        GameObject drone = Spawn(Drone, aim + new Vector3(0, 0, 0));
+        GameObject drone = Spawn(Drone, aim);
         TargetsManager.AddTarget(drone);
         Find<Weapon>("WeaponA").FireDown();
         Seconds(0.35f);
@@ -218,7 +218,7 @@ public class CombatTests : GameTest
         Frames(2);
         Assert.Equal(100f, PlayerManager.GetHealth());
         Assert.InRange(shield - PlayerManager.GetShield(), 1f, 1.1f);
-        Assert.Null(hostile == null ? null : hostile);
+        Assert.True(hostile == null);
     }
 
     [Fact]

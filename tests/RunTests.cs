@@ -166,7 +166,7 @@ public class RunTests : GameTest
         Seconds(1f);
         Assert.Equal("1,234", Text("TextBestDistance"));
         Assert.Equal(PlayerManager.GetPlayerDistance().ToString("#,#.##"), Text("TextDistance"));
-        Assert.Equal("100", ((int)Find<Slider>("SliderHealth").value).ToString());
+        Assert.Equal(100f, Find<Slider>("SliderHealth").value);
         PlayerManager.AddCoins(3);
         Frames(1);
         Assert.Equal("3", Text("TextCoins"));
