@@ -95,14 +95,7 @@ namespace UnityEngine
 
         static bool Live(MonoBehaviour b) { return !b.gone && b.enabled && b.awoken && InScene(b.gameObject) && b.gameObject.activeInHierarchy; }
 
-        static List<MonoBehaviour> Behaviours()
-        {
-            List<MonoBehaviour> list = new List<MonoBehaviour>();
-            foreach (GameObject g in objects.ToArray())
-                if (InScene(g) && g.activeInHierarchy)
-                    foreach (Component c in g.components.ToArray()) if (c is MonoBehaviour b) list.Add(b);
-            return list;
-        }
+        static List<MonoBehaviour> Behaviours() { return new List<MonoBehaviour>(All<MonoBehaviour>()); }
 
         static void Run(string message)
         {
