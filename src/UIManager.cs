@@ -98,11 +98,11 @@ public class UIManager : MonoBehaviour {
 
 	//add to cart the item the player wants to buy
 	public void addToCart(ITEM_TYPES itemType, ITEM_INDEX itemIndex, int level, int price) {
-		//cart item key
+		//cart item key: the level in two digits, so that the keys sort by level and the highest is applied last
 		
 		cartTotal = 0;
 		
-		string key	= itemType.ToString() + "_" + itemIndex.ToString() + "_" + level;
+		string key	= itemType.ToString() + "_" + itemIndex.ToString() + "_" + level.ToString("D2");
 		ItemBuy newItem = new ItemBuy();
 		newItem.itemID 		= key;
 		newItem.itemType 	= itemType;
@@ -126,7 +126,7 @@ public class UIManager : MonoBehaviour {
 		
 		// Only the key is used for removal, and the price argument does not affect the total.
 		// Removing a key that is not in the cart leaves the cart unchanged.
-		string key	= itemType.ToString() + "_" + itemIndex.ToString() + "_" + level;
+		string key	= itemType.ToString() + "_" + itemIndex.ToString() + "_" + level.ToString("D2");
 		Debug.Log (key);
 		cart.Remove(key);
 		

@@ -32,29 +32,31 @@ public class MenuTests : GameTest
     [Fact]
     public void CartBuysArmorLevelsAndRunsTheBalanceDown()
     {
+        Save(armor: 8, coins: 25000);
         Load("MainMenu");
         PanelItem armor = Find<PanelItem>("ItemArmor");
         armor.addUpgradeLevel();
         armor.addUpgradeLevel();
-        Assert.Equal("BUY ($3,600)", Text("TextTotalPrice"));
+        Assert.Equal("BUY ($20,400)", Text("TextTotalPrice"));
         armor.reduceUpgradeLevel();
-        Assert.Equal("BUY ($1,200)", Text("TextTotalPrice"));
+        Assert.Equal("BUY ($9,600)", Text("TextTotalPrice"));
+        armor.addUpgradeLevel();
         Ui.confirmBuy();
         Assert.NotNull(GameObject.Find("PanelConfirmBuy"));
-        Assert.Equal("$ 1,200", Text("TextTotalPriceConfirm"));
+        Assert.Equal("$ 20,400", Text("TextTotalPriceConfirm"));
 
         Ui.continuePurchase();
         Frames(30);
-        Assert.InRange(int.Parse(Text("TextPlayerMoney").Substring(2).Replace(",", "")), 801, 1999);
+        Assert.InRange(int.Parse(Text("TextPlayerMoney").Substring(2).Replace(",", "")), 4601, 24999);
         Frames(40);
-        Assert.Equal("$ 800", Text("TextPlayerMoney"));
-        Assert.Equal(800, PlayerManager.LoadTotalCoins());
+        Assert.Equal("$ 4,600", Text("TextPlayerMoney"));
+        Assert.Equal(4600, PlayerManager.LoadTotalCoins());
         Assert.Null(GameObject.Find("PanelConfirmBuy"));
         Assert.Equal("BUY ($0)", Text("TextTotalPrice"));
-        Assert.Equal("Level 3\n$ 2,400", Text("ItemArmorUpgradeText"));
-        Assert.Equal("Lvl 2/10", Text("TextStatArmor"));
+        Assert.Equal("Max level reached", Text("ItemArmorUpgradeText"));
+        Assert.Equal("Lvl 10/10", Text("TextStatArmor"));
         Load("MainMenu");
-        Assert.Equal(2, PlayerManager.GetArmorLvl());
+        Assert.Equal(10, PlayerManager.GetArmorLvl());
     }
 
     [Fact]
