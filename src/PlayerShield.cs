@@ -155,6 +155,9 @@ public class PlayerShield : MonoBehaviour
                 GetComponent<MeshRenderer>().material.color = col;
 
                 PlaySFX(deactivateSFX);
+
+                // The off sound and the reset run once, until ActivateShield sets the flag again.
+                doDeactivate = false;
             }
         }
     }
@@ -184,11 +187,6 @@ public class PlayerShield : MonoBehaviour
             audio.clip = sfx;
             audio.Play();
             Destroy(audio, audio.clip.length);
-
-            // Playing any clip turns off the doDeactivate check until ActivateShield sets it
-            // again, so a hit while active keeps the shield on after it runs out until it is
-            // reactivated.
-            doDeactivate = false;
         }
     }
 }

@@ -219,6 +219,12 @@ public class CombatTests : GameTest
         Assert.Equal(100f, PlayerManager.GetHealth());
         Assert.InRange(shield - PlayerManager.GetShield(), 1f, 1.1f);
         Assert.True(hostile == null);
+        PlayerManager.SetShield(0.01f);
+        Frames(2);
+        Assert.False(PlayerManager.GetShieldStatus());
+        Spawn(HostileBullet, Plane.position);
+        Frames(2);
+        Assert.Equal(95f, PlayerManager.GetHealth());
     }
 
     [Fact]
