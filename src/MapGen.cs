@@ -50,9 +50,8 @@ public class MapGen : MonoBehaviour {
 		spawnMapIndex = InitialMaps - MapsSpawnTrigger;
 		NormalToSea = totalMapCount;
 		// Example: totalMapCount 10 and totalSeaCount 5 give map 10 as the normal-to-sea piece,
-		// maps 11 to 14 as sea, and map 15 as the sea-to-normal piece. Map 15 matches SeaToNormal
-		// before the sea range is tested.
-		SeaToNormal = totalMapCount + totalSeaCount;
+		// maps 11 to 15 as sea, and map 16 as the sea-to-normal piece.
+		SeaToNormal = totalMapCount + 1 + totalSeaCount;
 		seaStartCount = totalMapCount+1;
 		seaEndCount = totalMapCount+1+totalSeaCount;
 	}

@@ -174,6 +174,10 @@ public class MapGenerator : MonoBehaviour
             // spawn
             if (traveledMapCount == spawnMapIndex) {
                 for (int i = 0; i < MapsSpawnCount; i++) {
+                    // A stretch that ends here picks the next theme, whose sea-to-normal piece
+                    // this step lays.
+                    if (createdMaps == indexMapEnd)
+                        setMapParams(createdMaps);
                     // Types switch on exact equality, so createdMaps must land on each boundary
                     // index as it counts up.
                     if (createdMaps == indexSeaToNormal)
@@ -184,13 +188,6 @@ public class MapGenerator : MonoBehaviour
                         currentMapType = MapType.NORMAL_SEA;
                     if (createdMaps == indexSea)
                         currentMapType = MapType.SEA;
-                    if (createdMaps == indexMapEnd) {
-                        setMapParams(createdMaps);
-                        // Returning leaves traveledOneBlock, traveledMapCount and spawnMapIndex
-                        // unchanged. The next frame still in the window reruns this block and
-                        // spawns a full batch from the new theme's first piece.
-                        return;
-                    }
 
                     switch (currentMapType) {
                         case MapType.SEA:

@@ -136,9 +136,11 @@ public class FlightTests : GameTest
             MapNormal = new[] { Marked("N") }, MapNormalToSea = new[] { Marked("NS") }, MapSeaToNormal = new[] { Marked("SN") },
             MapSeas = new[] { new MapSea { map = Marked("Once"), singleSpawn = true }, new MapSea { map = Marked("S") } } } };
         Dictionary<int, string> kinds = new Dictionary<int, string>();
-        for (int f = 0; f < 660; f++)
+        int alive = 0;
+        for (int f = 0; f < 3600; f++)
         {
             Frames(1);
+            alive = System.Math.Max(alive, Engine.Scene().Count(g => g.transform.parent == null && int.TryParse(g.name, out _)));
             for (int i = 0; i < 16; i++)
             {
                 GameObject piece = GameObject.Find(i.ToString());
@@ -152,6 +154,7 @@ public class FlightTests : GameTest
         Assert.Single(seas, "Once-");
         Assert.Equal(2, seas.FindAll(k => k == "S-").Count);
         Assert.Equal("SN-", kinds[10]);
+        Assert.InRange(alive, 1, map.InitialMaps + map.MapsSpawnCount);
     }
 
     [Fact]
@@ -167,7 +170,7 @@ public class FlightTests : GameTest
         Assert.NotNull(bosses.GetSpawnedBoss);
         MapGenerator map = Find<MapGenerator>("_MapGenerator");
         HashSet<MapClass> seen = new HashSet<MapClass>();
-        Seconds(12f);
+        Seconds(16f);
         for (int f = 0; f < 900; f++)
         {
             Frames(1);
@@ -192,17 +195,17 @@ public class FlightTests : GameTest
             gen.MapNormalToSea = Marked("NS"); gen.MapSeaToNormal = Marked("SN");
         });
         Load("MapGen");
-        for (int z = 0; z < 60; z++)
+        for (int z = 0; z < 70; z++)
         {
             player.transform.position = new Vector3(0, 0, z);
             Frames(1);
         }
         List<string> laid = new List<string>();
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < 8; i++)
         {
             TextMesh label = Engine.Scene().Find(g => g.name == "MapLabel" && g.GetComponent<TextMesh>().text == i.ToString()).GetComponent<TextMesh>();
             laid.Add(label.transform.parent.name.Replace("Piece(Clone)", "") + "@" + label.transform.parent.position.z);
         }
-        Assert.Equal("N@0 N@10 N@20 N@30 NS@40 S@50 SN@60", string.Join(" ", laid));
+        Assert.Equal("N@0 N@10 N@20 N@30 NS@40 S@50 S@60 SN@70", string.Join(" ", laid));
     }
 }
