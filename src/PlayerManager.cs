@@ -50,6 +50,13 @@ public class PlayerManager : MonoBehaviour
     void Awake()
     {
         Time.timeScale = 1f;
+        // Each scene starts afresh, whatever a run left when it was ended during slow motion or a
+        // continue: the normal physics step, no invincibility and an empty session.
+        Time.fixedDeltaTime = 0.02f;
+        invincible = false;
+        resetSessionCoins();
+        resetSessionPoints();
+        resetSessionKills();
         _playerManager = gameObject.GetComponent<PlayerManager>();
 
         // shipsSize must cover every ship index used with currentShip, or the upgrade lookups go

@@ -96,4 +96,27 @@ public class GameOverTests : GameTest
         Assert.Equal("MainMenu", Application.loadedLevelName);
         Assert.Equal(2150, PlayerManager.LoadTotalCoins());
     }
+
+    [Fact]
+    public void LeavingARunMidwayStartsTheNextOneAfresh()
+    {
+        Die();
+        Seconds(5f);
+        Dialog.continueGame();
+        Seconds(1f);
+        Assert.True(PlayerManager.GetInvincibility());
+        Find<UIManagerAlerts>("_UIManagerAlerts").gotoMenu();
+        Frames(1);
+        Load("Main");
+        Calm();
+        Assert.False(PlayerManager.GetInvincibility());
+        Assert.Equal(new[] { 0, 0, 0 }, new[] { PlayerManager.GetScore(), PlayerManager.GetCoins(), PlayerManager.GetTotalKills() });
+
+        Find<UpgradeManager>("PlayerRig").DoSlowMo(3f);
+        Assert.Equal(0.005f, Time.fixedDeltaTime, 5);
+        Find<UIManagerAlerts>("_UIManagerAlerts").gotoMenu();
+        Frames(1);
+        Load("Main");
+        Assert.Equal(0.02f, Time.fixedDeltaTime, 5);
+    }
 }
