@@ -142,8 +142,8 @@ public class PlayerMovement : MonoBehaviour
 
         //confronto magnitudo angolo in gradi sull'asse z
         float zAngle = playerRB.rotation.eulerAngles.z;
-        // eulerAngles.z is always in 0..360, so this never runs. Bank limits are checked as 0..25
-        // or 335..360.
+        // eulerAngles.z is in 0..360, or a small negative just below zero, which this turns
+        // positive. Bank limits are checked as 0..25 or 335..360.
         if (zAngle < 0) { zAngle = zAngle * -1; }
         /* controllo rotazione e applico modifiche
         * - angoli da 0 a 25

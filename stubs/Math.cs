@@ -93,7 +93,14 @@ namespace UnityEngine
             }
             set { this = Euler(value); }
         }
-        static float Wrap(float a) { a %= 360f; return a < 0 ? a + 360f : a; }
+        /// <summary>Into 0..360 as the engine does, but for an angle within 0.0001 radian below zero,
+        /// or that close under 360, which it gives as that small negative.</summary>
+        static float Wrap(float a)
+        {
+            const float near = 0.0001f * Mathf.Rad2Deg;
+            a %= 360f;
+            return a < -near ? a + 360f : a > 360f - near ? a - 360f : a;
+        }
 
         public static Quaternion LookRotation(Vector3 forward)
         {

@@ -61,9 +61,13 @@ public class FlightTests : GameTest
         Assert.InRange(bank, 330f, 350f);
         Input.SetAxis("Horizontal", 0f);
         Input.SetAxis("Mouse X", 0f);
-        Seconds(3f);
+        Seconds(6f);
         bank = Plane.rotation.eulerAngles.z;
         Assert.True(bank < 1f || bank > 359f);
+        Input.SetAxis("Horizontal", -1f);
+        Input.SetAxis("Mouse X", -2000f);
+        Seconds(1f);
+        Assert.InRange(Plane.rotation.eulerAngles.z, 10f, 31f);
     }
 
     [Fact]
