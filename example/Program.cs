@@ -42,25 +42,30 @@ public static class Program
                     position = new Vector2(float.Parse(w[1], Inv), float.Parse(w[2], Inv)),
                     deltaPosition = new Vector2(float.Parse(w[3], Inv), float.Parse(w[4], Inv)) } };
                 break;
+            case "slide":
+                Active(string.Join(" ", w, 1, w.Length - 2)).GetComponent<Slider>().value = float.Parse(w[w.Length - 1], Inv);
+                break;
             case "call":
                 Call(w[1], w[2], w.Length > 3 ? w[3] : null);
                 break;
             case "show":
-                Console.WriteLine(w.Length > 1 ? Show(w[1]) : Show());
+                Console.WriteLine(w.Length > 1 ? Show(string.Join(" ", w, 1, w.Length - 1)) : Show());
                 break;
             case "quit":
                 Engine.quit = true;
                 break;
             default:
-                Console.WriteLine("commands: frames N | key NAME down|up | axis NAME VALUE | touch X Y DX DY | touch off | call OBJECT METHOD [ARG] | show [NAME] | quit");
+                Console.WriteLine("commands: frames N | key NAME down|up | axis NAME VALUE | touch X Y DX DY | touch off | slide NAME VALUE | call OBJECT METHOD [ARG] | show [NAME] | quit");
                 break;
         }
     }
 
+    static GameObject Active(string name) { return GameObject.Find(name) ?? throw new Exception("no active object " + name); }
+
     /// <summary>What a button or event does: a public method of a component of the named object.</summary>
     public static void Call(string objectName, string method, string arg)
     {
-        GameObject go = GameObject.Find(objectName) ?? throw new Exception("no active object " + objectName);
+        GameObject go = Active(objectName);
         foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>())
             foreach (MethodInfo m in b.GetType().GetMethods())
             {
@@ -76,7 +81,7 @@ public static class Program
         if (type == typeof(int)) return int.Parse(arg, Inv);
         if (type == typeof(float)) return float.Parse(arg, Inv);
         if (type == typeof(string)) return arg;
-        GameObject go = GameObject.Find(arg) ?? throw new Exception("no active object " + arg);
+        GameObject go = Active(arg);
         return type == typeof(GameObject) ? go : (object)go.GetComponent(type.Name);
     }
 
@@ -88,7 +93,7 @@ public static class Program
             if (!go.activeInHierarchy) continue;
             if (go.GetComponent<Text>() is Text t && t.enabled) s += "\n  " + go.name + ": " + t.text.Replace("\n", " ");
             if (go.GetComponent<Slider>() is Slider sl) s += "\n  " + go.name + ": " + sl.value.ToString("0.##", Inv) + "/" + sl.maxValue.ToString("0.##", Inv);
-            if (go.GetComponent<Image>() is Image im && im.enabled) s += "\n  " + go.name + ": fill " + im.fillAmount.ToString("0.##", Inv);
+            if (go.GetComponent<Image>() is Image im && im.enabled) s += "\n  " + go.name + ": fill " + im.fillAmount.ToString("0.##", Inv) + (go.GetComponent<Button>() is Button b && !b.interactable ? " off" : "");
         }
         return s;
     }
@@ -96,7 +101,13 @@ public static class Program
     public static string Show(string name)
     {
         foreach (GameObject go in Engine.Scene())
-            if (go.name == name) return name + " at " + go.transform.position + (go.activeInHierarchy ? " active" : " inactive");
+            if (go.name == name)
+            {
+                string s = name + " at " + go.transform.position + (go.activeInHierarchy ? " active" : " inactive");
+                foreach (AudioSource a in go.GetComponents<AudioSource>())
+                    if (a.isPlaying) s += "\n  playing " + a.clip.name + " volume " + a.volume.ToString("0.##", Inv);
+                return s;
+            }
         return "no object " + name;
     }
 }

@@ -56,6 +56,9 @@ public static class Scenes
     }
     static Clamp Box(float minX, float maxX, float minY, float maxY) { return new Clamp { minX = minX, maxX = maxX, minY = minY, maxY = maxY }; }
 
+    /// <summary>The ship's material and texture assets, shared by both scenes as the engine shares assets.</summary>
+    static readonly Dictionary<string, object> shipAssets = new Dictionary<string, object>();
+
     /// <summary>The ship's look: weapon parts, three armour and three shield tiers, materials and one
     /// texture per skin (the base skin and skins A and B).</summary>
     static PlaneCustomVisual Look(GameObject holder, GameObject plane, GameObject[] a, GameObject[] b, GameObject[] c)
@@ -66,8 +69,11 @@ public static class Scenes
         v.Shield1 = Parts("ShieldTier1_", plane, 1); v.Shield2 = Parts("ShieldTier2_", plane, 1); v.Shield3 = Parts("ShieldTier3_", plane, 1);
         foreach (FieldInfo f in typeof(PlaneCustomVisual).GetFields())
         {
-            if (f.FieldType == typeof(Material)) f.SetValue(v, new Material { name = f.Name });
-            if (f.FieldType == typeof(Texture[])) f.SetValue(v, new[] { new Texture { name = f.Name + "0" }, new Texture { name = f.Name + "1" }, new Texture { name = f.Name + "2" } });
+            if (f.FieldType != typeof(Material) && f.FieldType != typeof(Texture[])) continue;
+            if (!shipAssets.TryGetValue(f.Name, out object asset))
+                shipAssets[f.Name] = asset = f.FieldType == typeof(Material) ? new Material { name = f.Name }
+                    : new[] { new Texture { name = f.Name + "0" }, new Texture { name = f.Name + "1" }, new Texture { name = f.Name + "2" } };
+            f.SetValue(v, asset);
         }
         return v;
     }
@@ -292,7 +298,7 @@ public static class Scenes
 
         // pickups and their targets on the HUD
         Go("_PickupsList");
-        GameObject hudTargets = Go("_HUDTargets");
+        GameObject hudTargets = Go("_HUDTargets", cameraGo);
         MoveToScreenPosition coinTarget = Go("_CoinTarget", hudTargets).AddComponent<MoveToScreenPosition>();
         coinTarget.camera = camera; coinTarget.xAnchor = 1f; coinTarget.yAnchor = 1f;
         MoveToScreenPosition pickupTarget = Go("_PickupTarget", hudTargets).AddComponent<MoveToScreenPosition>();
@@ -314,7 +320,7 @@ public static class Scenes
         Go("_TargetsManager").AddComponent<TargetsManager>();
         GameObject enemyManager = Go("_EnemyManager");
         EnemySpawner spawner = enemyManager.AddComponent<EnemySpawner>();
-        spawner.enemies = new[] { drone }; spawner.spawnInterval = 3f; spawner.spawnDistance = 120f;
+        spawner.enemies = new[] { drone }; spawner.spawnInterval = 3f; spawner.spawnDistance = 60f;
         OnPlayersDeath onDeath = enemyManager.AddComponent<OnPlayersDeath>();
         onDeath.player = plane.transform;
         onDeath.destroyComponents.destroy = true; onDeath.destroyComponents.component = new[] { "EnemySpawner" };
@@ -325,7 +331,7 @@ public static class Scenes
         // the track
         MapGenerator map = Go("_MapGenerator").AddComponent<MapGenerator>();
         map.enemyManager = enemyManager; map.bossSpawner = bosses; map.player = plane;
-        map.MapSize = 100; map.InitialMaps = 5; map.MapsSpawnCount = 3; map.MapsSpawnTrigger = 2;
+        map.MapSize = 100; map.InitialMaps = 3; map.MapsSpawnCount = 3; map.MapsSpawnTrigger = 2;
         GameObject seaOpen = Piece("SeaOpen");
         map.MapClasses = new[] {
             new MapClass {

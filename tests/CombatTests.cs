@@ -77,7 +77,7 @@ public class CombatTests : GameTest
         for (int i = 0; i < 200 && TargetsManager.targets.Count == 0; i++) Frames(1);
         Find<EnemySpawner>("_EnemyManager").enabled = false;
         GameObject enemy = Assert.Single(TargetsManager.targets);
-        Assert.Equal(Plane.position.z + 120f, enemy.transform.position.z, 0);
+        Assert.Equal(Plane.position.z + Find<EnemySpawner>("_EnemyManager").spawnDistance, enemy.transform.position.z, 0);
         Target target = enemy.GetComponent<Target>();
         Find<Weapon>("WeaponA").FireDown();
         for (int i = 0; i < 300 && target.alive; i++) Frames(1);
@@ -87,7 +87,10 @@ public class CombatTests : GameTest
         Assert.Equal("+10 Pts", GameObject.Find("Score 10 Pts").GetComponent<TextMesh>().text);
         Frames(2);
         Assert.Null(GameObject.Find("Drone(Clone)"));
-        Assert.Single(GameObject.Find("_PickupsList").GetComponentsInChildren<PickUps>());
+        PickUps drop = Assert.Single(GameObject.Find("_PickupsList").GetComponentsInChildren<PickUps>());
+        Transform hud = GameObject.Find("_HUDTargets").transform;
+        for (int i = 0; i < 300 && drop != null && drop.transform.parent != hud; i++) Frames(1);
+        Assert.Same(hud, drop.transform.parent);
     }
 
     [Fact]
@@ -233,6 +236,7 @@ public class CombatTests : GameTest
         Engine.LoadScene("Main");
         Find<PlayerMovement>("PlayerRig").forwardSpeed = 0f;
         Calm();
+        GameObject.Find("PlayerRig").transform.position = new Vector3(0, 10, 5000);
         PickupManager manager = Find<PickupManager>("_PickupManager");
         manager.chance = Chance.Zero;
         PlayerManager.DecreaseHealth(50f);

@@ -36,7 +36,7 @@ public class FlightTests : GameTest
         Seconds(0.5f);
         Assert.Equal(0f, Move.reticle3D.localPosition.x);
 
-        Find<Slider>("SliderSensitivity").value = 2f;
+        Program.Run(new[] { "slide", "SliderSensitivity", "2" });
         Input.touches = new[] { new Touch { position = new Vector2(200, 500), deltaPosition = new Vector2(1, 0) } };
         Frames(3);
         Assert.Equal(2f, Move.sensitivity.x);
@@ -107,12 +107,21 @@ public class FlightTests : GameTest
         Move.forwardSpeed = 60f;
         PlayerManager.SetInvincibility(true);
         Frames(1);
-        for (int i = 0; i < 5; i++) Assert.NotNull(GameObject.Find(i.ToString()));
-        Assert.Equal("0", GameObject.Find("0").transform.Find("MapLabel").GetComponent<TextMesh>().text);
         MapGenerator map = Find<MapGenerator>("_MapGenerator");
-        Assert.Equal(map.GetMapClass.allowEnemies, Find<EnemySpawner>("_EnemyManager").enabled);
-        Assert.Same(map.GetMapClass.playerClamp, Move.playerClamp);
-        Seconds(8f);
+        MapClass first = map.GetMapClass;
+        for (int i = 0; i < map.InitialMaps; i++) Assert.NotNull(GameObject.Find(i.ToString()));
+        Assert.Equal("0", GameObject.Find("0").transform.Find("MapLabel").GetComponent<TextMesh>().text);
+        Assert.Equal(first.allowEnemies, Find<EnemySpawner>("_EnemyManager").enabled);
+        Assert.Same(first.playerClamp, Move.playerClamp);
+        Dictionary<int, char> heights = new Dictionary<int, char>();
+        for (int f = 0; f < 480; f++)
+        {
+            Frames(1);
+            for (int i = 0; i < 9; i++)
+                if (GameObject.Find(i.ToString()) is GameObject piece) heights[i] = piece.transform.position.y == 0 ? 'N' : 'S';
+        }
+        string stretch = "S" + new string('N', first.MapCountNormal) + new string('S', 1 + first.MapCountSea);
+        Assert.Equal(stretch, string.Concat(Enumerable.Range(0, stretch.Length).Select(i => heights[i])));
         Assert.Null(GameObject.Find("0"));
         Assert.Null(GameObject.Find("3"));
         Assert.NotNull(GameObject.Find("7"));

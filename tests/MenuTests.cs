@@ -172,6 +172,9 @@ public class MenuTests : GameTest
         PlaneCustomVisual look = Find<PlaneCustomVisual>("Ship");
         Assert.Same(look.BodyTex[2], look.Body.mainTexture);
         Assert.Same(look.WeaponATex[2], look.WeaponAMat.mainTexture);
+        Load("Main");
+        PlaneCustomVisual run = Find<PlaneCustomVisual>("PlayerRig");
+        Assert.Same(run.BodyTex[2], run.Body.mainTexture);
     }
 
     [Fact]
