@@ -22,9 +22,9 @@ public class Coins : MonoBehaviour {
 		transform.Rotate(0,speed * Time.deltaTime,0);
 
 		if(moveTowardsPlayer){
-			// Flies toward the top-right screen corner at a fixed 0.5 units per frame, not scaled
-			// by frame time.
-			transform.position = Vector3.MoveTowards(transform.position,Camera.main.ScreenToWorldPoint(new Vector3(Screen.width,Screen.height,0)),0.5f);
+			// Flies toward the top-right screen corner, 10 units in front of the camera, at a fixed
+			// 0.5 units per frame, not scaled by frame time.
+			transform.position = Vector3.MoveTowards(transform.position,Camera.main.ScreenToWorldPoint(new Vector3(Screen.width,Screen.height,10)),0.5f);
 		}
 		else{
 			// Keeps y between the parent's start height and 100 units above it.

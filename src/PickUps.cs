@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using UnityEngine.UI;
 
 /// <summary>
 /// A collectible that applies its effect when the player touches it, then flies into a HUD target
@@ -158,7 +159,7 @@ public class PickUps : MonoBehaviour
 
                     // The slow-mo button is enabled only while slow-mo is not already running.
                     if (!upgradeManager.doSlowMo)
-                        inGameGUI.EnableButtonInteraction(inGameGUI.slowMoButton);
+                        inGameGUI.slowMoButton.GetComponent<Button>().interactable = true;
                     break;
                 case PickUpType.COIN:
                     // The cast truncates, so a value of 2.9 grants 2 coins.

@@ -169,11 +169,11 @@ public class PlayerManager : MonoBehaviour
     }
     public static void RestoreHealth(float value)
     {
-        // Only checks that health is below max before adding, so a restore can overshoot: 95 of
-        // 100 plus 20 gives 115.
+        // Stops at the maximum: 95 of 100 plus 20 gives 100.
         if(health < GetMaxHealth())
         {
             health += value;
+            if(health > GetMaxHealth()) health = GetMaxHealth();
         }
     }
     public static void RestoreHealthMax()

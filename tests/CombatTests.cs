@@ -239,13 +239,14 @@ public class CombatTests : GameTest
         GameObject.Find("PlayerRig").transform.position = new Vector3(0, 10, 5000);
         PickupManager manager = Find<PickupManager>("_PickupManager");
         manager.chance = Chance.Zero;
-        PlayerManager.DecreaseHealth(50f);
+        PlayerManager.DecreaseHealth(5f);
         GameObject drone = Spawn(Drone, Plane.position + Vector3.forward * 60f);
         TargetsManager.AddTarget(drone);
         foreach (GameObject prefab in manager.pickups)
         {
             Spawn(prefab, Plane.position + Vector3.forward);
             Frames(20);
+            if (prefab == manager.pickups[0]) Assert.Equal(100f, PlayerManager.GetHealth());
         }
         Assert.Equal(1000f, PlayerManager.GetHealth());
         Assert.Equal(10f, PlayerManager.GetShield());
@@ -253,6 +254,8 @@ public class CombatTests : GameTest
         Assert.True(GameObject.Find("PlayerRig").GetComponent<UpgradeManager>().GetMaxUpgradeStatus());
         Assert.Null(GameObject.Find("Drone(Clone)"));
         Assert.Equal(10, PlayerManager.GetScore());
+        Spawn(manager.pickups[6], Plane.position + Vector3.forward);
+        Frames(20);
         Assert.True(Find<Button>("ButtonSlowMo").interactable);
         Assert.Equal("SLOW MOTION", GameObject.Find("SLOWMO").GetComponent<TextMesh>().text);
         Assert.Same(GameObject.Find("_HUDTargets").transform, GameObject.Find("PickupSLOWMO(Clone)").transform.parent);
@@ -267,7 +270,13 @@ public class CombatTests : GameTest
         coin.transform.position = Plane.position + Vector3.forward * 2f;
         Frames(3);
         Assert.Equal(27, PlayerManager.GetCoins());
+        float x = Camera.main.WorldToScreenPoint(coin.transform.position).x;
+        Frames(5);
+        Assert.True(Camera.main.WorldToScreenPoint(coin.transform.position).x > x + 50f);
         Seconds(0.3f);
         Assert.Null(GameObject.Find("LooseCoin"));
+
+        Find<UpgradeManager>("PlayerRig").DoSlowMo(3f);
+        Assert.False(Find<Button>("ButtonSlowMo").interactable);
     }
 }
