@@ -45,9 +45,10 @@ public class MusicManager : MonoBehaviour
     {
         if(musicLength > 0f)
         {
-            // Counts down the clip's length each frame; GetRandomClip refills it, so the next clip
-            // starts as soon as this reaches zero.
-            musicLength -= Time.deltaTime;
+            // Counts down the clip's length in real time, as the clip plays on through slow motion
+            // and pause; GetRandomClip refills it, so the next clip starts as soon as this reaches
+            // zero.
+            musicLength -= Time.unscaledDeltaTime;
         }
         else
         { 
@@ -62,15 +63,16 @@ public class MusicManager : MonoBehaviour
         if(Input.GetKeyUp(KeyCode.J))
         {
             fadeOut = true;            
+            fadeIn = false;
         }
 
         if (Input.GetKeyUp(KeyCode.K))
         {
             fadeIn = true;
+            fadeOut = false;
         }
 
-        // Both fades run every frame; if both flags are set they pull the volume in opposite
-        // directions.
+        // A fade that starts ends the other one, so at most one of them moves the volume.
         FadeOut();
         FadeIn();
     }

@@ -154,6 +154,17 @@ public class RunTests : GameTest
         Press(KeyCode.K);
         Seconds(12f);
         Assert.Equal(1f, source.volume);
+        Press(KeyCode.J);
+        Seconds(0.5f);
+        Press(KeyCode.K);
+        Seconds(12f);
+        Assert.Equal(1f, source.volume);
+
+        InGameGUI gui = Find<InGameGUI>("_InGameUI");
+        gui.showMenuConfirm();
+        Seconds(60f);
+        Assert.True(source.isPlaying);
+        gui.hideMenuConfirm();
     }
 
     [Fact]
