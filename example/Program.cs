@@ -1,5 +1,6 @@
-// The start: does the engine's part. It registers the scenes "MainMenu" and "Main", loads
-// "MainMenu" and runs the game on commands typed on standard input, one a line.
+// The start: does the engine's part. It registers the scenes "MainMenu", "Main" and "Prototype", loads
+// the one named on the command line ("MainMenu" when none is) and runs the game on commands typed on
+// standard input, one a line.
 using System;
 using System.Globalization;
 using System.Reflection;
@@ -10,10 +11,10 @@ public static class Program
 {
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
-    public static void Main()
+    public static void Main(string[] args)
     {
         Scenes.Register();
-        Engine.LoadScene("MainMenu");
+        Engine.LoadScene(args.Length > 0 ? args[0] : "MainMenu");
         string line;
         while (!Engine.quit && (line = Console.ReadLine()) != null)
         {

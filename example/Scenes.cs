@@ -1,4 +1,5 @@
-// The game's two scenes, "MainMenu" and "Main", built in code as the editor would lay them out:
+// The game's two scenes, "MainMenu" and "Main", and "Prototype" for the scripts that neither holds,
+// built in code as the editor would lay them out:
 // each object with the name, tag, components and field values that the scripts look up or read.
 // Art is blank: clips have a length only, materials and textures are placeholders.
 using System.Collections.Generic;
@@ -12,6 +13,7 @@ public static class Scenes
     {
         Engine.RegisterScene("MainMenu", MainMenu);
         Engine.RegisterScene("Main", MainScene);
+        Engine.RegisterScene("Prototype", Prototype);
     }
 
     // ---- helpers
@@ -347,6 +349,24 @@ public static class Scenes
                 MapSeas = new[] { new MapSea { map = seaOpen }, new MapSea { map = Piece("SeaReef"), singleSpawn = true } },
             },
         };
+    }
+
+    // ---- "Prototype": the track prototype, a dummy flying over MapGen's pieces with a plane that
+    // moves by the axes, and the touch and list tryouts
+    static void Prototype()
+    {
+        MoverDummy dummy = Go("Dummy").AddComponent<MoverDummy>();
+        dummy.speedInitial = 10f; dummy.speedBoost = 30f;
+        MoverPlayer mover = Go("DummyPlane", dummy.gameObject, 0, 1, 0).AddComponent<MoverPlayer>();
+        mover.limitLeft = -3f; mover.limitRight = 3f;
+        MapGen gen = Go("MapGen").AddComponent<MapGen>();
+        gen.player = dummy.gameObject;
+        gen.MapSize = 10; gen.InitialMaps = 3; gen.MapsSpawnCount = 2; gen.MapsSpawnTrigger = 1;
+        gen.totalMapCount = 4; gen.totalSeaCount = 2;
+        gen.MapPrefab = new[] { Piece("NormalPiece") }; gen.MapSeas = new[] { Piece("SeaPiece") };
+        gen.MapNormalToSea = Piece("NormalToSeaPiece"); gen.MapSeaToNormal = Piece("SeaToNormalPiece");
+        Go("TouchID").AddComponent<TouchID>();
+        Go("ListTest").AddComponent<listTest>();
     }
 
     static GameObject Bullet(string name, Bullet.BulletType type, float damage, float speed, float lifeTime)

@@ -17,8 +17,8 @@ public class TouchID : MonoBehaviour {
 		if(Input.touchCount > 0) {
 			for(int i = 0; i < Input.touchCount; i++) {
 				Debug.Log ("finger id:" + touch[i].fingerId);
-				moveHorizontal = Input.touches[0].position.x;
-				moveVertical = Input.touches[0].position.y;
+				moveHorizontal = Input.touches[i].position.x;
+				moveVertical = Input.touches[i].position.y;
 				Debug.Log ("x: " + (moveHorizontal / Screen.width));
 				Debug.Log ("y: " + (moveVertical / Screen.height));
 

@@ -196,29 +196,14 @@ public class FlightTests : GameTest
     [Fact]
     public void SimpleGeneratorLaysNormalThenSeaPieces()
     {
-        GameObject player = null;
-        Engine.RegisterScene("MapGen", () =>
-        {
-            player = new GameObject("Player");
-            MapGen gen = new GameObject("MapGen").AddComponent<MapGen>();
-            gen.player = player;
-            gen.MapSize = 10; gen.InitialMaps = 3; gen.MapsSpawnCount = 2; gen.MapsSpawnTrigger = 1;
-            gen.totalMapCount = 4; gen.totalSeaCount = 2;
-            gen.MapPrefab = new[] { Marked("N") }; gen.MapSeas = new[] { Marked("S") };
-            gen.MapNormalToSea = Marked("NS"); gen.MapSeaToNormal = Marked("SN");
-        });
-        Load("MapGen");
-        for (int z = 0; z < 70; z++)
-        {
-            player.transform.position = new Vector3(0, 0, z);
-            Frames(1);
-        }
+        Load("Prototype");
+        Seconds(7.5f);
         List<string> laid = new List<string>();
         for (int i = 0; i < 8; i++)
         {
             TextMesh label = Engine.Scene().Find(g => g.name == "MapLabel" && g.GetComponent<TextMesh>().text == i.ToString()).GetComponent<TextMesh>();
             laid.Add(label.transform.parent.name.Replace("Piece(Clone)", "") + "@" + label.transform.parent.position.z);
         }
-        Assert.Equal("N@0 N@10 N@20 N@30 NS@40 S@50 S@60 SN@70", string.Join(" ", laid));
+        Assert.Equal("Normal@0 Normal@10 Normal@20 Normal@30 NormalToSea@40 Sea@50 Sea@60 SeaToNormal@70", string.Join(" ", laid));
     }
 }
