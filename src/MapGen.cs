@@ -48,12 +48,13 @@ public class MapGen : MonoBehaviour {
 		// Example: with 10 initial maps and a trigger of 3, the next batch spawns when the player
 		// enters map 7.
 		spawnMapIndex = InitialMaps - MapsSpawnTrigger;
-		NormalToSea = totalMapCount;
+		// The initial maps are all normal, so the normal-to-sea piece comes after them at the earliest.
+		NormalToSea = Mathf.Max(totalMapCount, InitialMaps);
 		// Example: totalMapCount 10 and totalSeaCount 5 give map 10 as the normal-to-sea piece,
 		// maps 11 to 15 as sea, and map 16 as the sea-to-normal piece.
-		SeaToNormal = totalMapCount + 1 + totalSeaCount;
-		seaStartCount = totalMapCount+1;
-		seaEndCount = totalMapCount+1+totalSeaCount;
+		SeaToNormal = NormalToSea + 1 + totalSeaCount;
+		seaStartCount = NormalToSea+1;
+		seaEndCount = NormalToSea+1+totalSeaCount;
 	}
 	
 	// Update is called once per frame

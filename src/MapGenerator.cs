@@ -94,11 +94,13 @@ public class MapGenerator : MonoBehaviour
 
         // Example with createdMaps 0, MapCountNormal 3, MapCountSea 2: sea-to-normal 0, normal 1
         // to 3, normal-to-sea 4, sea 5 and 6, next theme at 7.
+        // The opening stretch holds at least the InitialMaps - 1 normal pieces laid below.
+        int countNormal = prevCount <= 0 ? Mathf.Max(currentMapClass.MapCountNormal, InitialMaps - 1) : currentMapClass.MapCountNormal;
         indexSeaToNormal = createdMaps;
         indexNormal = createdMaps + 1;
-        indexNormalToSea = createdMaps + 1 + currentMapClass.MapCountNormal;
-        indexSea = createdMaps + 1 + currentMapClass.MapCountNormal + 1;
-        indexMapEnd = createdMaps + 1 + currentMapClass.MapCountNormal + 1 + currentMapClass.MapCountSea;
+        indexNormalToSea = createdMaps + 1 + countNormal;
+        indexSea = createdMaps + 1 + countNormal + 1;
+        indexMapEnd = createdMaps + 1 + countNormal + 1 + currentMapClass.MapCountSea;
 
         // A copy, so removing single-spawn seas below leaves the class's own array whole for its
         // next turn.

@@ -137,20 +137,23 @@ public class FlightTests : GameTest
         return g;
     }
 
-    [Fact]
-    public void StretchesFollowTheirThemeBoundariesWithSingleSpawnSeasOnce()
+    /// <summary>
+    /// Flies over a track of one class of marked pieces and names each of the first 16 pieces laid
+    /// ("-" when raised); alive is the most pieces alive at once.
+    /// </summary>
+    Dictionary<int, string> FlyOver(int initialMaps, int countNormal, int countSea, MapSea[] seas, int frames, out int alive)
     {
         Engine.LoadScene("Main");
         Move.forwardSpeed = 60f;
         PlayerManager.SetInvincibility(true);
         MapGenerator map = Find<MapGenerator>("_MapGenerator");
+        map.InitialMaps = initialMaps;
         map.MapClasses = new[] { new MapClass {
-            MapCountNormal = 5, MapCountSea = 3, MapSeaYOffset = -2f, playerClamp = Move.playerClamp,
-            MapNormal = new[] { Marked("N") }, MapNormalToSea = new[] { Marked("NS") }, MapSeaToNormal = new[] { Marked("SN") },
-            MapSeas = new[] { new MapSea { map = Marked("Once"), singleSpawn = true }, new MapSea { map = Marked("S") } } } };
+            MapCountNormal = countNormal, MapCountSea = countSea, MapSeaYOffset = -2f, playerClamp = Move.playerClamp,
+            MapNormal = new[] { Marked("N") }, MapNormalToSea = new[] { Marked("NS") }, MapSeaToNormal = new[] { Marked("SN") }, MapSeas = seas } };
         Dictionary<int, string> kinds = new Dictionary<int, string>();
-        int alive = 0;
-        for (int f = 0; f < 3600; f++)
+        alive = 0;
+        for (int f = 0; f < frames; f++)
         {
             Frames(1);
             alive = System.Math.Max(alive, Engine.Scene().Count(g => g.transform.parent == null && int.TryParse(g.name, out _)));
@@ -162,12 +165,22 @@ public class FlightTests : GameTest
                     if (piece.transform.Find(mark) != null) kinds[i] = mark + (piece.transform.position.y == -2f ? "-" : "");
             }
         }
+        return kinds;
+    }
+
+    [Fact]
+    public void StretchesFollowTheirThemeBoundariesWithSingleSpawnSeasOnce()
+    {
+        Dictionary<int, string> kinds = FlyOver(3, 5, 3, new[] { new MapSea { map = Marked("Once"), singleSpawn = true }, new MapSea { map = Marked("S") } }, 3600, out int alive);
         Assert.Equal("SN- N N N N N NS-", string.Join(" ", new[] { 0, 1, 2, 3, 4, 5, 6 }.Select(i => kinds[i])));
         List<string> seas = new List<string> { kinds[7], kinds[8], kinds[9] };
         Assert.Single(seas, "Once-");
         Assert.Equal(2, seas.FindAll(k => k == "S-").Count);
         Assert.Equal("SN-", kinds[10]);
-        Assert.InRange(alive, 1, map.InitialMaps + map.MapsSpawnCount);
+        Assert.InRange(alive, 1, 3 + Find<MapGenerator>("_MapGenerator").MapsSpawnCount);
+
+        kinds = FlyOver(5, 3, 2, new[] { new MapSea { map = Marked("S") } }, 1200, out alive);
+        Assert.Equal("SN- N N N N NS- S- S- SN-", string.Join(" ", Enumerable.Range(0, 9).Select(i => kinds[i])));
     }
 
     [Fact]
@@ -196,14 +209,22 @@ public class FlightTests : GameTest
     [Fact]
     public void SimpleGeneratorLaysNormalThenSeaPieces()
     {
-        Load("Prototype");
-        Seconds(7.5f);
+        Assert.Equal("Normal@0 Normal@10 Normal@20 Normal@30 NormalToSea@40 Sea@50 Sea@60 SeaToNormal@70", SimpleTrack(3, 8));
+        Assert.Equal("Normal@0 Normal@10 Normal@20 Normal@30 Normal@40 Normal@50 NormalToSea@60 Sea@70 Sea@80 SeaToNormal@90", SimpleTrack(6, 10));
+    }
+
+    /// <summary>The first pieces that MapGen lays in "Prototype" from initialMaps opening ones, as kind@z.</summary>
+    static string SimpleTrack(int initialMaps, int pieces)
+    {
+        Engine.LoadScene("Prototype");
+        Find<MapGen>("MapGen").InitialMaps = initialMaps;
+        Seconds(pieces - 0.5f);
         List<string> laid = new List<string>();
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < pieces; i++)
         {
             TextMesh label = Engine.Scene().Find(g => g.name == "MapLabel" && g.GetComponent<TextMesh>().text == i.ToString()).GetComponent<TextMesh>();
             laid.Add(label.transform.parent.name.Replace("Piece(Clone)", "") + "@" + label.transform.parent.position.z);
         }
-        Assert.Equal("Normal@0 Normal@10 Normal@20 Normal@30 NormalToSea@40 Sea@50 Sea@60 SeaToNormal@70", string.Join(" ", laid));
+        return string.Join(" ", laid);
     }
 }
