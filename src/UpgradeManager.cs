@@ -39,7 +39,7 @@ public class UpgradeManager : MonoBehaviour
     public void DoResume(float time)
     {
         // DoResume does not check doSlowMo, so it can overlap a running slow motion. The first one
-        // to finish resets the time scale for both.
+        // to finish resets the time scale for both; each restores the normal physics step.
         StartCoroutine(SlowMo(time, true));
     }
 
@@ -75,13 +75,14 @@ public class UpgradeManager : MonoBehaviour
         CameraSmoothZoom _cameraSmoothZoom = PlayerManager.GetPlayer().parent.transform.GetComponent<CameraSmoothZoom>();
         _cameraSmoothZoom.Zoom();
 
-        float originalFixedDeltaTime = Time.fixedDeltaTime;
+        // Inside a running slow motion the step is already scaled, so the normal one is saved.
+        float originalFixedDeltaTime = doSlowMo ? Time.fixedDeltaTime / 0.25f : Time.fixedDeltaTime;
         Debug.Log(originalFixedDeltaTime);
 
         Time.timeScale = 0.25f;
         // The physics step is scaled together with timeScale, so physics stays smooth at 0.25
         // speed. It is restored from the saved value afterward.
-        Time.fixedDeltaTime *= Time.timeScale;
+        Time.fixedDeltaTime = originalFixedDeltaTime * Time.timeScale;
         doSlowMo = true;
 
         yield return new WaitForSeconds(time);
