@@ -140,6 +140,10 @@ public class GameOverDialog : MonoBehaviour
         {
             return;
         }
+        // As for restart and menu, a second tap cannot start another continue.
+        buttonRestart.enabled = false;
+        buttonContinue.enabled = false;
+        buttonMenu.enabled = false;
         // A continue spends from the pre-run balance only. This run's rewards in playerCoins are
         // not saved on this path.
         int leftCoin = playerOriginalCoins - RestartCoin;
@@ -181,6 +185,10 @@ public class GameOverDialog : MonoBehaviour
         _counteDownTimer.startCountdown(6);
         Transform playerParent = PlayerManager.GetPlayer().parent.transform;
         playerParent.GetComponent<UpgradeManager>().DoResume(1.5f);
+        // The buttons are ready for the next game over.
+        buttonRestart.enabled = true;
+        buttonContinue.enabled = true;
+        buttonMenu.enabled = true;
         this.gameObject.SetActive(false);
     }
 
