@@ -167,7 +167,7 @@ public class Player : MonoBehaviour
                 {
                     random = 1;
                 }
-                rig.AddRelativeTorque(transform.forward * explosion.torque * random);                
+                rig.AddRelativeTorque(Vector3.forward * explosion.torque * random);                
             }
         }
     }

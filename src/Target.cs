@@ -220,7 +220,7 @@ public class Target : MonoBehaviour
                 {
                     n = 1;
                 }
-                rigidbody.AddRelativeTorque(transform.forward * explosion.torque * n);
+                rigidbody.AddRelativeTorque(Vector3.forward * explosion.torque * n);
             }
         }
     }
