@@ -88,7 +88,7 @@ public class PickUps : MonoBehaviour
     {
         if (textPopOut.doPopOut && textPopOut._3DText != null)
         {
-            GameObject popOutText = (GameObject)Instantiate(this.textPopOut._3DText, transform.position, new Quaternion(0, 0, 0, 0));
+            GameObject popOutText = (GameObject)Instantiate(this.textPopOut._3DText, transform.position, Quaternion.identity);
 
             // Coin prefabs need a PopOutCoin component, all others a PopOutPickup.
             if (pickUpType == PickUpType.COIN || pickUpType == PickUpType.COIN_CHEST)

@@ -353,8 +353,7 @@ public class Target : MonoBehaviour
     {
         if(scorePopOut.doPopOut && scorePopOut._3DScoreText != null)
         {
-            // This quaternion is all zeros, not identity.
-            GameObject plusScore = (GameObject)Instantiate(scorePopOut._3DScoreText, transform.position, new Quaternion(0, 0, 0, 0));
+            GameObject plusScore = (GameObject)Instantiate(scorePopOut._3DScoreText, transform.position, Quaternion.identity);
             plusScore.GetComponent<PopOutScore>().SetText("+" + basicParameters.score + " Pts");
             plusScore.name = "Score " + basicParameters.score + " Pts";
         }
