@@ -212,7 +212,7 @@ public class GameOverDialog : MonoBehaviour
     {
         // Pauses gameplay. Every tween below must ignore time scale.
         Time.timeScale = 0.0f;
-        textDistance.text = PlayerManager.GetPlayerDistance().ToString("#,#") + " KM";
+        textDistance.text = PlayerManager.GetPlayerDistance().ToString("#,0") + " KM";
         // One coin per 10 distance units, truncated. For example, 1,234.5 gives 123.
         distReward = (int)(PlayerManager.GetPlayerDistance() / 10);
         collectedCoins = PlayerManager.GetCoins();

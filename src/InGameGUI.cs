@@ -76,7 +76,7 @@ public class InGameGUI : MonoBehaviour
 
             playerScore.text = PlayerManager.GetScore().ToString();
             playerCoins.text = PlayerManager.GetCoins().ToString();
-            playerDistance.text = PlayerManager.GetPlayerDistance().ToString("#,#.##");
+            playerDistance.text = PlayerManager.GetPlayerDistance().ToString("#,0.##");
         }
 
         if(PlayerManager.GetShieldLvl() > 0)

@@ -176,7 +176,7 @@ public class RunTests : GameTest
         Calm();
         Seconds(1f);
         Assert.Equal("1,234", Text("TextBestDistance"));
-        Assert.Equal(PlayerManager.GetPlayerDistance().ToString("#,#.##"), Text("TextDistance"));
+        Assert.Equal(PlayerManager.GetPlayerDistance().ToString("#,0.##"), Text("TextDistance"));
         Assert.Equal(100f, Find<Slider>("SliderHealth").value);
         PlayerManager.AddCoins(3);
         Frames(1);
