@@ -28,7 +28,7 @@ public class BossController : MonoBehaviour {
 		yield return new WaitForSeconds (5);
 		int r = Random.Range(0,bosses.Length );
 		spawnedBoss = (GameObject)Instantiate(bosses[r],spawnPos.transform.position,spawnPos.transform.rotation);
-		var audioSource = gameObject.AddComponent<AudioSource>() as AudioSource;
+		var audioSource = gameObject.AddComponent<AudioSource>();
 	    audioSource.clip = bossMusicFX ;
 	    audioSource.Play();
 		// Every spawn adds a new AudioSource, which is removed when the clip finishes.
