@@ -141,16 +141,16 @@ public class MapGenerator : MonoBehaviour
     /// </summary>
     private GameObject instantiateMap(GameObject map, int createdMaps, float mapYOffset = 0f)
     {
-        GameObject mapPrefg = Instantiate(map, new Vector3(0, mapYOffset, createdMaps * MapSize), Quaternion.identity) as GameObject;
+        GameObject mapInstance = Instantiate(map, new Vector3(0, mapYOffset, createdMaps * MapSize), Quaternion.identity) as GameObject;
 
-        if (mapPrefg.transform.Find("MapLabel") != null)
-            mapPrefg.transform.FindChild("MapLabel").GetComponent<TextMesh>().text = createdMaps.ToString();
+        if (mapInstance.transform.Find("MapLabel") != null)
+            mapInstance.transform.FindChild("MapLabel").GetComponent<TextMesh>().text = createdMaps.ToString();
 
-        mapPrefg.name = createdMaps.ToString();
+        mapInstance.name = createdMaps.ToString();
         // Hashtable.Add throws on a repeated key, so each index may be spawned only once.
-        mapHashtable.Add(createdMaps.ToString(), mapPrefg);
+        mapHashtable.Add(createdMaps.ToString(), mapInstance);
 
-        return mapPrefg;
+        return mapInstance;
     }
 
     public float GetTraveledMap {

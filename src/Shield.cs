@@ -34,8 +34,8 @@ public class Shield : MonoBehaviour {
 		
 		// An empty minions array throws here, since Random.Range(0, 0) returns 0.
 		int i = Random.Range(0, minions.Length);
-		var myGoThing = minions[i];
-		tempMinion = (GameObject)Instantiate(myGoThing, new Vector3(0,1000,0), Quaternion.Euler(0,0,0));
+		var minion = minions[i];
+		tempMinion = (GameObject)Instantiate(minion, new Vector3(0,1000,0), Quaternion.Euler(0,0,0));
 		tempMinion.name = "Minion";
 		
 	}
@@ -66,8 +66,8 @@ public class Shield : MonoBehaviour {
 					// as a target.
 					if (minionRate < 0) {
 						int i = Random.Range(0, minions.Length);
-				        var myGoThing = minions[i];
-						GameObject go = (GameObject)Instantiate(myGoThing, minionSpawnPosition.position, minionSpawnPosition.rotation);
+				        var minion = minions[i];
+						GameObject go = (GameObject)Instantiate(minion, minionSpawnPosition.position, minionSpawnPosition.rotation);
 						TargetsManager.AddTarget(go);
 						minionRate = originalMinionRate;
 						AudioSource src = gameObject.AddComponent<AudioSource>();

@@ -368,10 +368,10 @@ public class Target : MonoBehaviour
         {
             // A fresh AudioSource is added per clip and removed when the clip ends, so overlapping
             // sounds do not cut each other off.
-            AudioSource playerFire = gameObject.AddComponent<AudioSource>();
-            playerFire.clip = clip;
-            playerFire.Play();
-            Destroy(playerFire, clip.length);
+            AudioSource audioSource = gameObject.AddComponent<AudioSource>();
+            audioSource.clip = clip;
+            audioSource.Play();
+            Destroy(audioSource, clip.length);
         }
     }
 
