@@ -134,8 +134,7 @@ public class TargetsManager : MonoBehaviour
         // Returns the first, that is the nearest, entry after sorting, or null when none qualify.
         for (int i = 0; i < _targets.Count; i++)
         {
-            Transform t = _targets[i].target;
-            return t;
+            return _targets[i].target;
         }
 
         return null;
