@@ -164,11 +164,11 @@ public class PlayerMovement : MonoBehaviour
             //se mi trovo nel range dell'overflow
             if (zAngle > 25 && zAngle < 30)
             {
-                playerRB.rotation = Quaternion.AngleAxis(24f, new Vector3(0, 0, 1f) * Time.deltaTime / Time.timeScale);
+                playerRB.rotation = Quaternion.AngleAxis(24f, Vector3.forward * Time.deltaTime / Time.timeScale);
             }
             else if (zAngle > 330 && zAngle < 335)
             {
-                playerRB.rotation = Quaternion.AngleAxis(336, new Vector3(0, 0, 1f) * Time.deltaTime / Time.timeScale);
+                playerRB.rotation = Quaternion.AngleAxis(336, Vector3.forward * Time.deltaTime / Time.timeScale);
             }
         }
 

@@ -117,7 +117,7 @@ public class PlayerShield : MonoBehaviour
         // activation needs 18 or more.
         if (PlayerManager.GetShieldLvl() >= 0 && PlayerManager.GetShield() >= (0.9 * oriShield) && PlayerManager.GetShield() > 0 && !PlayerManager.GetShieldStatus())
         {
-            Vector3 newScale = new Vector3(1f, 1f, 1f);
+            Vector3 newScale = Vector3.one;
             newScale = newScale * scaleFactor;
 
             PlayerManager.SetShieldActive(true);
@@ -141,7 +141,7 @@ public class PlayerShield : MonoBehaviour
             // first recharge to 90%.
             if (PlayerManager.GetShield() <= 0 || shieldTimer <= 0)
             {
-                Vector3 newScale = new Vector3(0f, 0f, 0f);
+                Vector3 newScale = Vector3.zero;
 
                 LeanTween.scale(gameObject, newScale, 0.25f);
 

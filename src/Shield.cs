@@ -35,7 +35,7 @@ public class Shield : MonoBehaviour {
 		// An empty minions array throws here, since Random.Range(0, 0) returns 0.
 		int i = Random.Range(0, minions.Length);
 		var minion = minions[i];
-		tempMinion = (GameObject)Instantiate(minion, new Vector3(0,1000,0), Quaternion.Euler(0,0,0));
+		tempMinion = (GameObject)Instantiate(minion, new Vector3(0,1000,0), Quaternion.identity);
 		tempMinion.name = "Minion";
 		
 	}
