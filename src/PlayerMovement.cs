@@ -109,8 +109,8 @@ public class PlayerMovement : MonoBehaviour
         {
             for (int i = 0; i < Input.touchCount; i++)
             {
-                float coordinateSchermoX = Input.touches[i].position.x / (float)Screen.width;
-                float coordinateSchermoY = Input.touches[i].position.y / (float)Screen.height;
+                float coordinateSchermoX = Input.touches[i].position.x / Screen.width;
+                float coordinateSchermoY = Input.touches[i].position.y / Screen.height;
 
                 if (coordinateSchermoX > 0.7f)
                 {
@@ -218,8 +218,8 @@ public class PlayerMovement : MonoBehaviour
         {
             for (int i = 0; i < Input.touchCount; i++)
             {
-                float coordinateSchermoX = Input.touches[i].position.x / (float)Screen.width;
-                float coordinateSchermoY = Input.touches[i].position.y / (float)Screen.height;
+                float coordinateSchermoX = Input.touches[i].position.x / Screen.width;
+                float coordinateSchermoY = Input.touches[i].position.y / Screen.height;
 
                 if (coordinateSchermoX > 0.7f)
                 {
